@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Pipes;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using RALNONO.Ge.ClickOnce.Core;
 using RALNONO.Ge.ClickOnce.Core.Properties;
 using RALNONO.Ge.ClickOnce.Intranet.MarkerMagic2Client;
@@ -21,6 +27,8 @@ namespace RALNONO.Ge.ClickOnce.Tests
             apprefPath = ApplicationProperties.Current.MenuApprefPath;
             Directory.CreateDirectory(Path.GetDirectoryName(apprefPath));
             Directory.CreateDirectory(Path.GetDirectoryName(ApplicationProperties.Current.DesktopApprefPath));
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\.md2", false);
+            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\CREACOMPOII_MR", false);
         }
 
         [Fact]
@@ -44,6 +52,54 @@ namespace RALNONO.Ge.ClickOnce.Tests
             client.CreatePlotServerIIShortCut(onlyAlreadyExist: true);
             Assert.Equal(lines, File.ReadAllLines(menuShortcut));
             Assert.False(File.Exists(desktopShortcut));
+        }
+
+        [Fact]
+        public void Run_RegistersMd2AndHandsTheFilesToTheRunningMarkerMagic()
+        {
+            File.WriteAllText(apprefPath, "http://deploy.intranet.example/MarkerMagic II.application#MarkerMagic II.application, Culture=neutral", Encoding.Unicode);
+
+            Assert.Equal(Environment.GetCommandLineArgs().Skip(1), RunWithMarkerMagicRunning());
+            using (RegistryKey classes = Registry.CurrentUser.OpenSubKey(@"Software\Classes"))
+            {
+                Assert.Equal("CREACOMPOII_MR", classes.OpenSubKey(".md2").GetValue(string.Empty));
+                RegistryKey progId = classes.OpenSubKey("CREACOMPOII_MR");
+                Assert.Equal("MarkerMagic II.application, Culture=neutral", progId.GetValue("AppId"));
+                Assert.Equal("http://deploy.intranet.example/MarkerMagic II.application", progId.GetValue("DeploymentProviderUrl"));
+                Assert.Equal(Path.Combine(Application.StartupPath, "file_Marker.ico"), progId.OpenSubKey("DefaultIcon").GetValue(string.Empty));
+                Assert.Equal("rundll32.exe dfshim.dll,ShOpenVerbShortcut " + apprefPath + "|%1", progId.OpenSubKey(@"shell\open\command").GetValue(string.Empty));
+            }
+        }
+
+        [Fact]
+        public void Run_WithoutAppref_RegistersNothing()
+        {
+            RunWithMarkerMagicRunning();
+
+            Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\Classes\.md2"));
+        }
+
+        private static List<string> RunWithMarkerMagicRunning()
+        {
+            using (NamedPipeServerStream pipe = new NamedPipeServerStream("MarkerMagicII.dorlatix-ralnono", PipeDirection.In))
+            {
+                Task<List<string>> received = Task.Run(() =>
+                {
+                    pipe.WaitForConnection();
+                    List<string> lines = new List<string>();
+                    using (StreamReader reader = new StreamReader(pipe))
+                    {
+                        string line;
+                        while ((line = reader.ReadLine()) != null)
+                        {
+                            lines.Add(line);
+                        }
+                    }
+                    return lines;
+                });
+                new MarkerMagic2Client().Run();
+                return received.Result;
+            }
         }
     }
 }
