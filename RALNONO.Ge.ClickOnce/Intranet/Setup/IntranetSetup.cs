@@ -1,4 +1,7 @@
+using System.Diagnostics;
 using System.Drawing;
+using RALNONO.Ge.ClickOnce.Core;
+using RALNONO.Ge.ClickOnce.Core.Properties;
 
 namespace RALNONO.Ge.ClickOnce.Intranet.Setup
 {
@@ -19,6 +22,13 @@ namespace RALNONO.Ge.ClickOnce.Intranet.Setup
 
         public void Run()
         {
+            Utilities.ShowWhileRunning(SetupName, Icon, string.Format(Resources.IntranetSetup_cs_001, ApplicationName, DisplayName), delegate
+            {
+                using (Process process = Process.Start("rundll32.exe", "dfshim.dll,ShOpenVerbApplication " + InstallUri))
+                {
+                    process.WaitForExit();
+                }
+            });
         }
     }
 }
