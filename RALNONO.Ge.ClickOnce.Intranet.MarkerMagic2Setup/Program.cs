@@ -50,9 +50,9 @@ namespace RALNONO.Ge.ClickOnce.Intranet.MarkerMagic2Setup
             Exception ex = e.ExceptionObject as Exception;
             if (ex != null) {
                 Trace.WriteLine(ex.ToString());
-                var exception = ex.Message;
-                exception += (ex.InnerException != null) ? "\n" + ex.InnerException.Message : string.Empty;
-                MessageBox.Show(exception, Assembly.GetEntryAssembly().GetName().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                var message = ex.Message;
+                message += (ex.InnerException != null) ? "\n" + ex.InnerException.Message : string.Empty;
+                MessageBox.Show(message, Assembly.GetEntryAssembly().GetName().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }
